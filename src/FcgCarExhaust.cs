@@ -7,6 +7,7 @@ using UnityEngine;
 	{
 		public GameObject haloL;
 		public GameObject haloR;
+		public FlyingCarGame.ExhaustEffect exhaustEffect;
 		
 		public float haloSizeMultiplier = 1;
 		public float haloIntensityBoost = 2;
@@ -61,6 +62,7 @@ using UnityEngine;
 			
 			haloL.light.intensity = size * haloIntensityBoost;
 			haloR.light.intensity = size * haloIntensityBoost;
+			exhaustEffect.SetExhaustEffectLength(size);
 		}
 		
 		public void ThrustFx(bool on)
@@ -79,12 +81,13 @@ using UnityEngine;
 		{
 			haloL.SetActive(true);
 			haloR.SetActive(true);
+			exhaustEffect.SetExhaustEffect(true);
 		}
 		
 		private void TurnOff()
 		{
 			haloL.SetActive(false);
 			haloR.SetActive(false);
-			
+			exhaustEffect.SetExhaustEffect(false);
 		}
 	}

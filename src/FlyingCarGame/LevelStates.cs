@@ -1,0 +1,10 @@
+namespace FlyingCarGame
+{
+    public enum LevelStates
+    {
+        racing,
+        won,
+        failed,
+        crashed
+    }
+}
