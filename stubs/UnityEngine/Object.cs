@@ -38,8 +38,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string method) { gameObject.SendMessage(method); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { gameObject.BroadcastMessage(method, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -163,10 +161,9 @@ namespace UnityEngine
 			return Host.objects.FindAll(o => o.tag == tag && o.activeInHierarchy).ToArray();
 		}
 
-		public void SendMessage(string method) { Messages.Send(this, method, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method) { Messages.Send(this, method, null, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, SendMessageOptions options) { Messages.Send(this, method, null, true, options); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { Messages.Send(this, method, value, true, options); }
+		public void BroadcastMessage(string method) { Messages.Send(this, method, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string method, SendMessageOptions options) { Messages.Send(this, method, null, options); }
+		public void BroadcastMessage(string method, object value, SendMessageOptions options) { Messages.Send(this, method, value, options); }
 	}
 
 	static class Messages
@@ -194,11 +191,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void Send(GameObject go, string method, object value, bool broadcast, SendMessageOptions options)
+		// To every behaviour of the object and of its active children.
+		internal static void Send(GameObject go, string method, object value, SendMessageOptions options)
 		{
 			bool answered = false;
-			MonoBehaviour[] receivers = broadcast ? go.GetComponentsInChildren<MonoBehaviour>() : go.GetComponents<MonoBehaviour>();
-			foreach (MonoBehaviour b in receivers) answered |= Call(b, method, value);
+			foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>()) answered |= Call(b, method, value);
 			if (!answered && options == SendMessageOptions.RequireReceiver)
 				Debug.Log("SendMessage " + method + " has no receiver!");
 		}
