@@ -145,12 +145,12 @@ public class Level
 		levelStateMachine = levelObject.AddComponent<LevelStateMachine>();
 		GameObject board = Make("Jumbotron", levelObject.transform, Vector3.zero);
 		jumbotron = levelStateMachine.jumbotron = board.AddComponent<Jumbotron>();
-		UILabel label;
-		jumbotron.goalLabel = Label("Goal", board.transform, out label).GetComponent<UILabel>();
-		jumbotron.messageLabel = Label("Message", board.transform, out label).GetComponent<UILabel>();
-		jumbotron.fanfareLabel = Label("Fanfare", board.transform, out label).GetComponent<UILabel>();
+		Label("Goal", board.transform, out jumbotron.goalLabel);
+		Label("Message", board.transform, out jumbotron.messageLabel);
+		Label("Fanfare", board.transform, out jumbotron.fanfareLabel);
 		jumbotron.tutorial = Make("Tutorial", board.transform, Vector3.zero);
-		jumbotron.timer = Label("Timer", board.transform, out label).AddComponent<Timer>();
+		UILabel timerLabel;
+		jumbotron.timer = Label("Timer", board.transform, out timerLabel).AddComponent<Timer>();
 
 		switch (goal)
 		{

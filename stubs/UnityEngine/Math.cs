@@ -97,7 +97,7 @@ namespace UnityEngine
 		static float Wrap(float degrees)
 		{
 			degrees %= 360f;
-			return degrees < 0 ? degrees + 360f : degrees;
+			return degrees < 0 ? degrees + 360f : degrees + 0f;
 		}
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
