@@ -6,16 +6,13 @@ using static Scenes;
 public class LevelTests
 {
 	[Fact]
-	public void LandingOnAPadLandsBouncesScoresAndUnlands()
+	public void LandingOnTheSingleLZPadLandsBouncesScoresWinsAndUnlands()
 	{
 		Level level = Level.Build("SingleLZ");
 		float lowest = 0;
 		Transform body = level.car.GetBody().transform;
 		level.afterFrame = () => lowest = System.Math.Min(lowest, body.localPosition.y);
-		level.Run(1, Thrust);
-		level.Run(1.2f, Fly);
-		level.Run(3, Brake);
-		level.Run(8);
+		LandOnFirstPad(level);
 		Assert.True(level.car.IsLanded());
 		Assert.True(lowest < -0.01f);
 		Assert.True(level.pads[0].triggered);
@@ -102,24 +99,21 @@ public class LevelTests
 	}
 
 	[Theory]
-	[InlineData(1.2f, 0, "Score")]
 	[InlineData(1.25f, 0, "Incorrect landing angle")]
 	[InlineData(1.2f, 25, "Score must be under 30.00")]
-	public void SingleLZNeedsAPerfectLandingInsideTheTimeGoal(float flight, float hold, string message)
+	public void SingleLZFailsAnOffCentreLandingOrOneOverTheTimeGoal(float flight, float hold, string message)
 	{
 		Level level = Level.Build("SingleLZ");
-		level.Run(1, Thrust);
-		level.Run(flight, Fly);
-		level.Run(3 + hold, Brake);
-		level.Run(8);
-		Assert.StartsWith(message, level.jumbotron.messageLabel.text);
-		Assert.Equal(message == "Score" ? LevelStates.won : LevelStates.failed, level.levelStateMachine.GetLevelState());
+		LandOnFirstPad(level, flight, hold);
+		Assert.Equal(message, level.jumbotron.messageLabel.text);
+		Assert.Equal(LevelStates.failed, level.levelStateMachine.GetLevelState());
 	}
 
 	[Fact]
 	public void MultiLZGradesEachLandingAndWinsOnTheLast()
 	{
-		Level level = LandOnFirstPad("MultiLZ");
+		Level level = Level.Build("MultiLZ");
+		LandOnFirstPad(level);
 		Assert.Equal("1/2 (0.0)", level.jumbotron.messageLabel.text);
 		Assert.Equal("PERFECT :-)", level.jumbotron.fanfareLabel.text);
 		level.Run(1, Thrust);

@@ -10,24 +10,13 @@ static class Scenes
 {
 	public const KeyCode Thrust = KeyCode.Space, Fly = KeyCode.LeftShift, Brake = KeyCode.B;
 
-	// The README's flights on the example's level.
-	public static Level LandOnFirstPad(string goal, float flight = 1.2f)
+	// The README's flight to the first pad: climb, fly, brake to a stop, then drop onto it.
+	public static void LandOnFirstPad(Level level, float flight = 1.2f, float hold = 0)
 	{
-		Level level = Level.Build(goal);
 		level.Run(1, Thrust);
 		level.Run(flight, Fly);
-		level.Run(3, Brake);
+		level.Run(3 + hold, Brake);
 		level.Run(8);
-		return level;
-	}
-
-	public static Level Dive()
-	{
-		Level level = Level.Build("SingleCp");
-		level.Run(1, Thrust);
-		level.Run(2, Fly);
-		level.Run(2, Fly, KeyCode.W);
-		return level;
 	}
 
 	// Puts the started car at a pose with a velocity, as a warp would.
