@@ -1,4 +1,3 @@
-using System.Linq;
 using FlyingCarGame;
 using UnityEngine;
 using Xunit;
@@ -25,11 +24,6 @@ static class Scenes
 		car.transform.position = position;
 		car.transform.rotation = Quaternion.Euler(pitch, 0, 0);
 		car.GetRigidBody().velocity = velocity;
-	}
-
-	public static T Part<T>(Component root, string name) where T : class
-	{
-		return root.GetComponentsInChildren<Transform>().First(t => t.name == name).GetComponent<T>();
 	}
 
 	public static Vector3[] Vertices(Component body) { return body.GetComponent<MeshFilter>().mesh.vertices; }
