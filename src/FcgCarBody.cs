@@ -92,7 +92,7 @@ public class FcgCarBody : MonoBehaviour {
 		if (landingAnimTimer < landingAnimDuration) {
 			// Skips the bounce while pitched over 10 degrees, so the timer also pauses until the
 			// nose levels.
-			if (Mathf.Abs(fcgCar.transform.localRotation.eulerAngles.x) > 10) { // kind of a hack b/c clips when nose really is bad on landing
+			if (Mathf.Abs(Mathf.DeltaAngle(0, fcgCar.transform.localRotation.eulerAngles.x)) > 10) { // kind of a hack b/c clips when nose really is bad on landing
 				return;
 			}
 			// Damped sine: amplitude shrinks linearly to zero as the timer reaches the duration.

@@ -15,6 +15,7 @@ public class FcgCarCameraPivot : MonoBehaviour {
 	
 	void Update () {
 		transform.localRotation = Quaternion.identity;
+		if( fcgCarRigidBody == null ) { return; }
 	
 		transform.Rotate( 0, -fcgCarRigidBody.angularVelocity.y * scale, 0 );
 	}

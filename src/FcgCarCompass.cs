@@ -41,7 +41,7 @@ public class FcgCarCompass : MonoBehaviour {
 		
 		
 		Color currentColor = compassArrow.renderer.material.color;
-		float newAlpha = Mathf.Lerp(currentColor.a, targetAlpha, Time.deltaTime/0.2f ); 
+		float newAlpha = Mathf.Lerp(currentColor.a, targetAlpha, Time.deltaTime/fadeTime ); 
 		currentColor.a = newAlpha;
 		compassArrow.renderer.material.color = currentColor;
 		}
