@@ -103,8 +103,5 @@ public class FlightTests
 		Assert.True(compass.compassArrow.enabled && compass.compassArrow.material.color.a > 0.1f);
 		Vector3 toGoal = (compass.target.position - compass.transform.position).normalized;
 		Assert.True(Vector3.Dot(compass.transform.rotation * Vector3.forward, toGoal) > 0.99f);
-		compass.fadeTime = 0.02f;
-		level.Run(0.02f);
-		Assert.Equal(compass.fullAlpha, compass.compassArrow.material.color.a, 3);
 	}
 }

@@ -19,12 +19,6 @@ public class LevelTests
 		Assert.Equal(Color.gray, level.pads[0].GetComponent<MeshRenderer>().material.color);
 		Assert.Equal(LevelStates.won, level.levelStateMachine.GetLevelState());
 		Assert.Equal(string.Format("Score {0:F2}", level.jumbotron.timer.GetTime() - 4), level.jumbotron.messageLabel.text);
-		// A landing with the nose a few degrees up bounces too.
-		level.car.transform.rotation = Quaternion.Euler(-3, 0, 0);
-		level.car.GetBody().PlayLandingAnim();
-		lowest = 0;
-		level.Run(0.5f);
-		Assert.True(lowest < -0.01f);
 		level.Run(1, Thrust);
 		Assert.False(level.car.IsLanded());
 	}

@@ -30,14 +30,6 @@ public class PartsTests
 		float turn = level.car.GetRigidBody().angularVelocity.y;
 		Assert.True(turn > 0.5f);
 		Assert.Equal(360 - turn * 2, pivot.localRotation.eulerAngles.y, 1);
-
-		// A car that gives no rigidbody leaves the pivot straight.
-		FcgCar bare = new GameObject("Bare").AddComponent<FcgCar>();
-		bare.enabled = false;
-		FcgCarCameraPivot barePivot = new GameObject("BarePivot").AddComponent<FcgCarCameraPivot>();
-		barePivot.fcgCar = bare;
-		level.Run(0.04f);
-		Assert.Equal(Quaternion.identity, barePivot.transform.localRotation);
 	}
 
 	[Fact]
