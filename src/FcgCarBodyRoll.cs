@@ -54,7 +54,6 @@ public class FcgCarBodyRoll : MonoBehaviour {
 		// apply the rotation
 		Quaternion fromAngle = transform.localRotation;
 		Quaternion toAngle = Quaternion.Euler(pitchAngle, 0 , rollAngle);
-		float rotRate = displayRotateRate;
-		transform.localRotation = Quaternion.Slerp(fromAngle, toAngle, rotRate * Time.deltaTime);
+		transform.localRotation = Quaternion.Slerp(fromAngle, toAngle, displayRotateRate * Time.deltaTime);
 	}
 }

@@ -51,7 +51,7 @@ public class MultiLZ : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        FlyingCarGame.LevelStates levelState = levelStateMachine.GetLevelState();
+        LevelStates levelState = levelStateMachine.GetLevelState();
 
         switch (levelState)
         {
@@ -131,11 +131,9 @@ public class MultiLZ : MonoBehaviour
         accumulatedAnglePenalty += penalty;
 
         // setup goal area
-        string goal = string.Format(
-            triggeredLzCount + "/" + lzs.Length, new object[0]);
+        string goal = triggeredLzCount + "/" + lzs.Length;
 
-        string bonus = string.Format(
-            " (" + "{0:F1}" + ")", lzScoreBundle.angleBonus);
+        string bonus = string.Format(" ({0:F1})", lzScoreBundle.angleBonus);
 
         levelStateMachine.GetJumbotron().Message(goal + bonus);
         levelStateMachine.GetJumbotron().Fanfare(s);

@@ -74,7 +74,7 @@ public class SingleLZ : MonoBehaviour
             if (bonus > -3f)
             {
                 // Failure - needed to land at the right angle
-                string s = string.Format("Incorrect landing angle");
+                string s = "Incorrect landing angle";
                 levelStateMachine.Failed(s, bonus, penalty);
                 return;
             }
