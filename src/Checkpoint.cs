@@ -20,7 +20,7 @@ public class Checkpoint : MonoBehaviour
     float unscaledSize = 380f;
     FcgCar pv;
 
-    AudioSource[] audioClips;
+    AudioSource[] audioSources;
     
     void Awake()
     {
@@ -70,7 +70,7 @@ public class Checkpoint : MonoBehaviour
 
     void Start()
     {
-        audioClips = GetComponentsInChildren<AudioSource>() as AudioSource[];
+        audioSources = GetComponentsInChildren<AudioSource>();
     }
 
     // Reset goals
@@ -112,17 +112,16 @@ public class Checkpoint : MonoBehaviour
             }
             
             // The guide follows the player's height while keeping its own x and z.
-            Vector3 sillyPos = heightGuide.transform.position;
-            Vector3 realPos = pv.transform.position;
-            sillyPos.y = realPos.y;
-            heightGuide.transform.position = sillyPos;
+            Vector3 guidePos = heightGuide.transform.position;
+            guidePos.y = pv.transform.position.y;
+            heightGuide.transform.position = guidePos;
 
-            float dy = Mathf.Abs(transform.position.y - sillyPos.y);
+            float dy = Mathf.Abs(transform.position.y - guidePos.y);
 
             float radius = unscaledSize / 2f * scale;
             float r2 = Mathf.Pow(radius, 2);
             float h2 = Mathf.Pow(dy, 2);
-            float radiansAtY = 0f;
+            float widthAtY = 0f;
             float scaleFactor = 1f;
 
             if (r2 > h2)
@@ -130,8 +129,8 @@ public class Checkpoint : MonoBehaviour
                 heightGuide.renderer.material.color = heightGuideColorOk;
                 // This is the width of the ring's circle at height dy, 2*sqrt(r²-dy²). For
                 // example, at scale 1, r=190 and dy=114 give 304, so the factor is 304/380=0.8.
-                radiansAtY = 2f * Mathf.Sqrt(r2 - h2);
-                scaleFactor = radiansAtY / (unscaledSize * scale);
+                widthAtY = 2f * Mathf.Sqrt(r2 - h2);
+                scaleFactor = widthAtY / (unscaledSize * scale);
             }
             else
             {
@@ -246,9 +245,9 @@ public class Checkpoint : MonoBehaviour
     {
         // Uses the first AudioSource among the children, and does not restart a sound that is
         // still playing.
-        if (audioClips[0].isPlaying == false)
+        if (audioSources[0].isPlaying == false)
         {
-            audioClips[0].Play();
+            audioSources[0].Play();
         }
     }
 }
