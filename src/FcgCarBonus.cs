@@ -13,7 +13,7 @@ public class FcgCarBonus : MonoBehaviour {
 	
 	string bonusString;
 
-	Coroutine tmp;
+	Coroutine hideRoutine;
 	
     void Start() {
         bonus = GetComponent<UILabel>();
@@ -41,7 +41,7 @@ public class FcgCarBonus : MonoBehaviour {
     public void ShowAmount(float p)
     {
         // Stops a pending hide so a fresh value stays up the full three seconds.
-        if (tmp != null) {StopCoroutine("HideAmount");}
+        if (hideRoutine != null) {StopCoroutine("HideAmount");}
 		if (p == 0) {
 			bonusString = "OK";
 			bonus.color = Color.yellow;
@@ -52,7 +52,7 @@ public class FcgCarBonus : MonoBehaviour {
 			bonusString = string.Format("BAD +{0:F2}",p);
 			bonus.color = Color.red;
 		}
-        tmp = StartCoroutine("HideAmount");
+        hideRoutine = StartCoroutine("HideAmount");
     }
 
     IEnumerator HideAmount()

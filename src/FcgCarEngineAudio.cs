@@ -9,14 +9,14 @@ using UnityEngine;
 		public bool thrusting;
 		public bool braking;
 		
-		private AudioSource[] clips;
+		private AudioSource[] audioSources;
 		
 		private bool crashed;
 		
 		//set up sounds
 		void Start() 
 		{
-			clips = GetComponents<AudioSource>();
+			audioSources = GetComponents<AudioSource>();
 		}
 	
 		//reset sounds
@@ -30,32 +30,32 @@ using UnityEngine;
 		{
 			if(thrusting)
 			{
-				if(clips[0].isPlaying)
-					clips[0].Stop();
-				if(clips[2].isPlaying)
-					clips[2].Stop();
-				if(!clips[1].isPlaying)
-					clips[1].Play();
+				if(audioSources[0].isPlaying)
+					audioSources[0].Stop();
+				if(audioSources[2].isPlaying)
+					audioSources[2].Stop();
+				if(!audioSources[1].isPlaying)
+					audioSources[1].Play();
 			}
 			
 			if(braking)
 			{
-				if(clips[0].isPlaying)
-					clips[0].Stop();
-				if(clips[1].isPlaying)
-					clips[1].Stop();
-				if(!clips[2].isPlaying)
-					clips[2].Play();
+				if(audioSources[0].isPlaying)
+					audioSources[0].Stop();
+				if(audioSources[1].isPlaying)
+					audioSources[1].Stop();
+				if(!audioSources[2].isPlaying)
+					audioSources[2].Play();
 			}
 			
 			if(!thrusting && !braking)
 			{
-				if(clips[1].isPlaying)
-					clips[1].Stop();
-				if(clips[2].isPlaying)
-					clips[2].Stop();
-				if(!clips[0].isPlaying)
-					clips[0].Play();
+				if(audioSources[1].isPlaying)
+					audioSources[1].Stop();
+				if(audioSources[2].isPlaying)
+					audioSources[2].Stop();
+				if(!audioSources[0].isPlaying)
+					audioSources[0].Play();
 			}
 		}
 		
@@ -66,9 +66,9 @@ using UnityEngine;
 			braking = false;
 
 			// The crashed latch makes the crash sound play once until Reset.
-			if(!clips[3].isPlaying && !crashed)
+			if(!audioSources[3].isPlaying && !crashed)
 			{
-				clips[3].Play();
+				audioSources[3].Play();
 				crashed = true;
 			}
 		}
@@ -76,18 +76,18 @@ using UnityEngine;
 		//Land
 		public void Land()
 		{
-			if(!clips[4].isPlaying)
+			if(!audioSources[4].isPlaying)
 			{
-				clips[4].Play();
+				audioSources[4].Play();
 			}
 		}
 		
 		private void StopAllSounds()
 		{
-			// Reset can run before Start has filled clips.
-			if(clips != null)
+			// Reset can run before Start has filled audioSources.
+			if(audioSources != null)
 			{
-				foreach(AudioSource item in clips)
+				foreach(AudioSource item in audioSources)
 				{
 					item.Stop();
 				}

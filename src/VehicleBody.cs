@@ -25,9 +25,9 @@ public class VehicleBody : MonoBehaviour {
 	void Start () {
 		setup_ready = false;
 		MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
-		foreach(MeshFilter um in meshFilters) {
-			if (um.gameObject.name=="Body") {
-				bodyMesh = um;
+		foreach(MeshFilter meshFilter in meshFilters) {
+			if (meshFilter.gameObject.name=="Body") {
+				bodyMesh = meshFilter;
 				// Copies the vertices before any dent, so Repair can restore them; if several
 				// children are named "Body", the last one found wins.
 				pristineBodyVerts = bodyMesh.mesh.vertices;
